@@ -1,0 +1,168 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.IO;
+
+namespace SimpleJSON
+{
+    /// <summary>
+    /// JSON object node. Keys are unique and insertion order is what index access and output use.
+    /// </summary>
+    public class JSONClass : JSONNode, IEnumerable
+    {
+        private Dictionary<string, JSONNode> m_Dict = new Dictionary<string, JSONNode>();
+
+        public override JSONNode this[string aKey]
+        {
+            get
+            {
+                if (m_Dict.ContainsKey(aKey))
+                    return m_Dict[aKey];
+                else
+                    return new JSONLazyCreator(this, aKey);
+            }
+            set
+            {
+                if (m_Dict.ContainsKey(aKey))
+                    m_Dict[aKey] = value;
+                else
+                    m_Dict.Add(aKey, value);
+            }
+        }
+
+        public override JSONNode this[int aIndex]
+        {
+            get
+            {
+                // Index access walks the dictionary, so it is O(n). Out of range reads give null
+                // and writes are ignored.
+                if (aIndex < 0 || aIndex >= m_Dict.Count)
+                    return null;
+                return m_Dict.ElementAt(aIndex).Value;
+            }
+            set
+            {
+                if (aIndex < 0 || aIndex >= m_Dict.Count)
+                    return;
+                string key = m_Dict.ElementAt(aIndex).Key;
+                m_Dict[key] = value;
+            }
+        }
+
+        public override int Count
+        {
+            get { return m_Dict.Count; }
+        }
+
+        public override void Add(string aKey, JSONNode aItem)
+        {
+            if (!string.IsNullOrEmpty(aKey))
+            {
+                if (m_Dict.ContainsKey(aKey))
+                    m_Dict[aKey] = aItem;
+                else
+                    m_Dict.Add(aKey, aItem);
+            }
+            else
+                m_Dict.Add(Guid.NewGuid().ToString(), aItem);
+        }
+
+        public override JSONNode Remove(string aKey)
+        {
+            if (!m_Dict.ContainsKey(aKey))
+                return null;
+            JSONNode tmp = m_Dict[aKey];
+            m_Dict.Remove(aKey);
+            return tmp;
+        }
+
+        public override JSONNode Remove(int aIndex)
+        {
+            if (aIndex < 0 || aIndex >= m_Dict.Count)
+                return null;
+            var item = m_Dict.ElementAt(aIndex);
+            m_Dict.Remove(item.Key);
+            return item.Value;
+        }
+
+        public override JSONNode Remove(JSONNode aNode)
+        {
+            try
+            {
+                // Compares by reference and removes only the first match. If nothing matches,
+                // First throws and null is returned.
+                var item = m_Dict.Where(k => k.Value == aNode).First();
+                m_Dict.Remove(item.Key);
+                return aNode;
+            }
+            catch
+            {
+                return null;
+            }
+        }
+
+        public override IEnumerable<JSONNode> Childs
+        {
+            get
+            {
+                foreach (KeyValuePair<string, JSONNode> N in m_Dict)
+                    yield return N.Value;
+            }
+        }
+        public IEnumerator GetEnumerator()
+        {
+            foreach (KeyValuePair<string, JSONNode> N in m_Dict)
+                yield return N;
+        }
+
+        public override string ToString()
+        {
+            string result = "{";
+            foreach (KeyValuePair<string, JSONNode> N in m_Dict)
+            {
+                // Any entry already written makes the string longer than "{", so this tells the
+                // first entry from the rest.
+                if (result.Length > 2)
+                    result += ", ";
+                result += "\"" + JSONNode.Escape(N.Key) + "\":" + N.Value.ToString();
+            }
+            result += "}";
+            return result;
+        }
+        public override string ToString(string aPrefix)
+        {
+            string result = "{ ";
+            foreach (KeyValuePair<string, JSONNode> N in m_Dict)
+            {
+                // Same idea with the 2-character opening "{ ", so the cutoff is 3.
+                if (result.Length > 3)
+                    result += ", ";
+                result += "\n" + aPrefix + "   ";
+                result += "\"" + JSONNode.Escape(N.Key) + "\" : " + N.Value.ToString(aPrefix + "   ");
+            }
+            result += "\n" + aPrefix + "}";
+            return result;
+        }
+
+        public override void Serialize(System.IO.BinaryWriter aWriter)
+        {
+            aWriter.Write((byte)JSONBinaryTag.Class);
+            // Writes a type tag, then the count, then each key followed by its value, in
+            // dictionary order.
+            aWriter.Write((int)m_Dict.Count);
+            foreach (string K in m_Dict.Keys)
+            {
+                aWriter.Write(K);
+                m_Dict[K].Serialize(aWriter);
+            }
+        }
+    }
+    public static class JSON
+    {
+        public static JSONNode Parse(string aJSON)
+        {
+            return JSONNode.Parse(aJSON);
+        }
+    }
+}
