@@ -23,6 +23,11 @@ public class Cinematic : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        if (skip)
+        {
+            skip = false;
+            LevelManager.Instance.StartGamePlay();
+        }
     }
 
 

@@ -41,6 +41,14 @@ public class DeerControllers : MonoBehaviour, IKillable
     bool fireInput;
 
     bool flyInput;
+    void OnEnable()
+    {
+        LevelManager.OnRevive += Revive;
+    }
+    void OnDisable()
+    {
+        LevelManager.OnRevive -= Revive;
+    }
     // Start is called before the first frame update
     void Start()
     {
@@ -321,6 +329,7 @@ public class DeerControllers : MonoBehaviour, IKillable
         isDead = false;
         // Revive restores a fixed speed of 33 rather than the value set in the inspector.
         moveSpeed = 33;
+        GetComponent<Health>().CurrentHealth = GetComponent<Health>().StartingHealth;
     }
 }
 [System.Serializable]
@@ -333,4 +342,9 @@ public class DeerStates
     public bool isRunning;
     public bool onOverride;
     public bool isFlying;
+}
+
+public enum DeerState
+{
+    normal, onAir, vualting, flying
 }

@@ -37,14 +37,16 @@ public class LevelManager :SingletonPattern <LevelManager>
     public int StartLevel = 1;
     void OnEnable()
     {
-
+        ConsoliAds.onRewardedVideoAdShownEvent += onRewardedVideoAdShown;
     }
     void OnDisable()
     {
+        ConsoliAds.onRewardedVideoAdShownEvent -= onRewardedVideoAdShown;
     }
 
     /// <summary>
-    /// Revive grants 120 extra seconds, clears the Loose status and raises OnRevive.
+    /// Revive grants 120 extra seconds, clears the Loose status and the end guard, restarts a timed
+    /// level's countdown and raises OnRevive.
     /// </summary>
     void onRewardedVideoAdShown()
     {
@@ -52,12 +54,16 @@ public class LevelManager :SingletonPattern <LevelManager>
         Time.timeScale = 1f;
         Game_Elements.LevelFailed.SetActive(false);
         GameManager.Instance.GameStatus = string.Empty;
+        isGameEnd = false;
+        if (isTimerEnabled)
+            InvokeRepeating("GameTimer", 0, 1);
         OnLevelCheck();
         OnRevive();
         Debug.Log("Sample: onRewardedVideoAdShown called");
     }
     public void showRewardedVideo()
     {
+        ConsoliAds.Instance.ShowRewardedVideo(3);
     }
 
 	void Awake()
@@ -359,6 +365,7 @@ public class LevelManager :SingletonPattern <LevelManager>
     }
     public void OnShowLeaderBoard()
     {
+        Social.ShowLeaderboardUI();
     }
     public void OnAddScoreToLeaderBorad()
     {
@@ -419,4 +426,43 @@ public class LevelManager :SingletonPattern <LevelManager>
         yield return new WaitForSeconds(7);
         Application.LoadLevel(no);
     }
+}
+
+[System.Serializable]
+public class Level_Data
+{
+    public bool isTimeBased;
+    public Transform SpawnPoint;
+    public GameObject LevelObject;
+    public int Objective;
+    public float LevelTime;
+    public string Instruction;
+    public int rewardedCoins;
+}
+
+[System.Serializable]
+public class Game_Dialogues
+{
+    public GameObject LevelFailed;
+    public GameObject LevelComplete;
+    public GameObject FinalComplete;
+    public GameObject LoadingScreen;
+    public GameObject Instruction_Panel;
+    public GameObject Timer;
+    public GameObject cinematics;
+    public Text InstructionText;
+    public Text Timer_txt;
+    public Button fireButton;
+    public Canvas[] UIs;
+    public GameObject[] cameras;
+}
+
+[System.Serializable]
+public class SFX_Objects
+{
+    public GameObject Background_SFX;
+    public GameObject CoundDownSFX;
+    public AudioSource FXAudioSource;
+    public AudioClip LevelCompleteSFX;
+    public AudioClip LevelFailedSFX;
 }
