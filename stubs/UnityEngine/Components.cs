@@ -36,7 +36,6 @@ namespace UnityEngine
         public bool enabled = true;
         /// <summary>The renderer's own array, so an element set through it sticks.</summary>
         public Material[] materials = new Material[1];
-        public Material material { get => materials[0]; set => materials[0] = value; }
     }
     public class MeshRenderer : Renderer
     {
@@ -105,10 +104,8 @@ namespace UnityEngine
             parameters[name] = value;
             if (value && state != name) Play(name);
         }
-        public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public void SetFloat(string name, float value, float dampTime, float deltaTime) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = state, normalizedTime = stateTime };
         public Transform GetBoneTransform(HumanBodyBones bone) => transform;
     }

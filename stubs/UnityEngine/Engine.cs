@@ -37,9 +37,7 @@ namespace UnityEngine
         /// <summary>Back to a fresh start: no objects, prefs, input, time or loads pending.</summary>
         public static void Reset()
         {
-            foreach (GameObject g in all.ToArray()) Kill(g);
-            all.Clear();
-            destroys.Clear();
+            Clear();
             pendingWake.Clear();
             pendingScene = null;
             pendingAsync = null;
@@ -62,9 +60,7 @@ namespace UnityEngine
         public static void Load(int index)
         {
             if (index < 0 || index >= sceneNames.Length) throw new ArgumentException("no scene " + index + " in the build list");
-            foreach (GameObject g in all.ToArray()) Kill(g);
-            destroys.Clear();
-            Physics.Reset();
+            Clear();
             activeScene = index;
             loading = true;
             try
@@ -81,7 +77,14 @@ namespace UnityEngine
                 if (!mb.destroyed && !mb.awoken && mb.gameObject.activeInHierarchy) Wake(mb);
         }
 
-        /// <summary>Runs frames for the given scaled-independent number of seconds (0.02 s a frame).</summary>
+        static void Clear()
+        {
+            foreach (GameObject g in all.ToArray()) Kill(g);
+            destroys.Clear();
+            Physics.Reset();
+        }
+
+        /// <summary>Runs frames of 0.02 s for the given seconds.</summary>
         public static void Run(float seconds)
         {
             for (int i = 0, n = (int)Math.Round(seconds / 0.02f); i < n && !quitRequested; i++) Step();
@@ -126,18 +129,13 @@ namespace UnityEngine
                 else if (d.obj is Component c && !(c is Transform)) KillComponent(c);
             }
             Input.EndFrame();
-            if (pendingAsync != null)
+            if (pendingAsync != null && pendingAsync.progress < 0.9f) pendingAsync.progress = 0.9f;
+            else if (pendingAsync != null)
             {
-                if (pendingAsync.progress < 0.9f) pendingAsync.progress = 0.9f;
-                else
-                {
-                    AsyncOperation op = pendingAsync;
-                    pendingAsync = null;
-                    Load(op.scene);
-                    op.progress = 1;
-                    op.isDone = true;
-                    RunStarts();
-                }
+                pendingScene = pendingAsync.scene;
+                pendingAsync.progress = 1;
+                pendingAsync.isDone = true;
+                pendingAsync = null;
             }
             if (pendingScene is int s)
             {

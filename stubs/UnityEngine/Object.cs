@@ -28,7 +28,6 @@ namespace UnityEngine
         {
             if (!IsNull(obj)) Engine.destroys.Add((obj, Time.timeAsDouble + t));
         }
-        public static void DontDestroyOnLoad(Object obj) { }
         public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
@@ -171,13 +170,10 @@ namespace UnityEngine
         }
         public void StopCoroutine(IEnumerator routine) => routines.RemoveAll(c => c.routine == routine);
         public void StopCoroutine(Coroutine routine) { if (routine != null) routines.Remove(routine); }
-        public void StopAllCoroutines() => routines.Clear();
 
         public void Invoke(string method, float time) => invokes.Add((method, Time.timeAsDouble + time, 0));
         public void InvokeRepeating(string method, float time, float repeat) => invokes.Add((method, Time.timeAsDouble + time, repeat));
         public void CancelInvoke() => invokes.Clear();
-        public void CancelInvoke(string method) => invokes.RemoveAll(i => i.method == method);
-        public bool IsInvoking(string method) => invokes.Any(i => i.method == method);
     }
 
     public class YieldInstruction
@@ -234,7 +230,6 @@ namespace UnityEngine
 
         public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
-        public Transform root => parentT == null ? this : parentT.root;
         public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
         public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
         public Vector3 position
@@ -253,7 +248,6 @@ namespace UnityEngine
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 local = localPosition + localRotation * Vector3.Scale(localScale, p);
@@ -274,7 +268,6 @@ namespace UnityEngine
             Vector3 d = point - position;
             if (d != Vector3.zero) rotation = Quaternion.LookRotation(d);
         }
-        public void Translate(Vector3 d) => position += d;
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]

@@ -78,8 +78,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
     }
 
     public struct RaycastHit
@@ -87,8 +85,6 @@ namespace UnityEngine
         public Vector3 point;
         public float distance;
         public Collider collider;
-        public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
     }
 
     public static class Physics

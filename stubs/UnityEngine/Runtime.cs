@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float deltaTime => 0.02f * timeScale;
         public static float time => (float)now;
         public static double timeAsDouble => now;
-        public static int frameCount => (int)Engine.frame;
         internal static void Advance() => now += deltaTime;
         internal static void Reset()
         {
@@ -63,9 +62,7 @@ namespace UnityEngine
         static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
         public static int GetInt(string key, int defaultValue = 0) => prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static void SetInt(string key, int value) => prefs[key] = value;
-        public static bool HasKey(string key) => prefs.ContainsKey(key);
         public static void DeleteAll() => prefs.Clear();
-        public static void Save() { }
     }
 
     public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
@@ -100,7 +97,6 @@ namespace UnityEngine
         public static TextWriter Out = Console.Out;
 
         public static void Log(object message) => Write(message == null ? "Null" : message.ToString());
-        public static void LogWarning(object message) => Log(message);
         public static void LogError(object message) => Write("ERROR " + message);
         static void Write(string line)
         {
