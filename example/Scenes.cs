@@ -328,7 +328,7 @@ public static class Scenes
         levels.Add(Level(level, false, 2, 0, "Destroy the tower and the patrol soldier.", 100));
 
         level = Go("Level2", null, default, false);
-        AISoldier(level, new Vector3(0, 0, 15));
+        AISoldier(level, new Vector3(1, 0, 15));
         EnemyTurret(level, new Vector3(30, 0, 0), bullet);
         Truck(level, new Vector3(0, 0, -10));
         levels.Add(Level(level, true, 1, 90, "Take out the soldier before time runs out.", 150));
