@@ -28,7 +28,6 @@ namespace UnityEngine
 
     public class MeshFilter : Component
     {
-        public Mesh mesh;
     }
 
     public class Renderer : Component

@@ -164,7 +164,6 @@ namespace UnityEngine
         {
             WaitForSeconds w => w.until <= Time.timeAsDouble + 1e-6,
             AsyncOperation op => op.isDone,
-            Coroutine inner => inner.done,
             _ => frame > c.frame,
         };
 
@@ -182,11 +181,7 @@ namespace UnityEngine
             }
             c.frame = frame;
             c.wait = more ? c.routine.Current : null;
-            if (!more)
-            {
-                c.done = true;
-                m.routines.Remove(c);
-            }
+            if (!more) m.routines.Remove(c);
         }
 
         internal static void Wake(MonoBehaviour mb)

@@ -30,7 +30,6 @@ namespace UnityEngine
     }
     public class CanvasGroup : Component
     {
-        public float alpha = 1;
     }
 }
 

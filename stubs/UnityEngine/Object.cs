@@ -185,7 +185,6 @@ namespace UnityEngine
         internal IEnumerator routine;
         internal object wait;
         internal long frame;
-        internal bool done;
     }
 
     public sealed class WaitForSeconds : YieldInstruction

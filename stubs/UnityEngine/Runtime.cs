@@ -21,7 +21,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, Escape, Space, Return, Mouse0 }
+    public enum KeyCode { None, Escape }
 
     public static class Input
     {
