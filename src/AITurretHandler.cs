@@ -103,7 +103,7 @@ public class AITurretHandler : MonoBehaviour, IKillable
         r.transform.GetChild(0).gameObject.SetActive(false);
         isDead = true;
 
-        EffectsManager.Instance.PlayEffect(ref EffectsManager.Instance.blastEffect, rootObject.transform.position);
+        EffectsManager.Instance.PlayEffect(ref EffectsManager.Instance.blastEffect, (rootObject != null ? rootObject.transform : transform).position);
         SoundManager.Instance.PlayEffect(SoundManager.Instance.Blast);
         if (OnEnemyDeath != null)
         {
@@ -124,8 +124,8 @@ public class AITurretHandler : MonoBehaviour, IKillable
     }
 
     /// <summary>
-    /// Any player-tagged collider entering retargets the turret. One leaving clears the target even
-    /// if another is still inside.
+    /// Any player-tagged collider entering retargets the turret. Only the tracked one leaving clears
+    /// the target.
     /// </summary>
     private void OnTriggerEnter(Collider other)
     {
@@ -138,7 +138,7 @@ public class AITurretHandler : MonoBehaviour, IKillable
     }
     private void OnTriggerExit(Collider other)
     {
-        if (other.CompareTag(Statics.player))
+        if (other.CompareTag(Statics.player) && other.transform == target)
         {
             targetInsight = false;
             turret.tv.aiming = false;

@@ -107,7 +107,7 @@ public class AutoAimTurret : MonoBehaviour
     }
     private void OnTriggerExit(Collider other)
     {
-        if (other.CompareTag(Statics.enemy))
+        if (other.CompareTag(Statics.enemy) && other.transform == target)
         {
             // Leaving the sphere forgets the target position but keeps targetHealth.
             targetInsight = false;

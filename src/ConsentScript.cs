@@ -36,7 +36,7 @@ public class ConsentScript : MonoBehaviour
 	
 	public void openPrivacyPolicy()
 	{
-		Application.OpenURL("https://www.studio.example/privacy-policy.html");
+		Application.OpenURL(PrivacyPolicyLink == string.Empty ? TempPrivacyPolicyLink : PrivacyPolicyLink);
 	}
 
 	

@@ -109,6 +109,7 @@ public class DeerControllers : MonoBehaviour, IKillable
         {
             case DeerState.normal:
                 states.onGround = OnGround();
+                HandleGround();
                 DeerMovement();
                 DeerRotation();
                 ChangeInput();

@@ -19,9 +19,9 @@ public class DilogsScript : MonoBehaviour
 
 	public void NextLevel()
 	{
-	   LoadingScreen.SetActive(true);
 	    if (LevelManager.Instance.Current != LevelManager.Instance.Levels.Length)
 	    {
+	        LoadingScreen.SetActive(true);
 	        GameManager.Instance.CurrentLevel++;
 	        GameManager.Instance.SessionStatus = 1;
 	        // Reloads the same scene with CurrentLevel incremented.

@@ -58,7 +58,8 @@ public class LevelManager :SingletonPattern <LevelManager>
         if (isTimerEnabled)
             InvokeRepeating("GameTimer", 0, 1);
         OnLevelCheck();
-        OnRevive();
+        if (OnRevive != null)
+            OnRevive();
         Debug.Log("Sample: onRewardedVideoAdShown called");
     }
     public void showRewardedVideo()
@@ -74,19 +75,21 @@ public class LevelManager :SingletonPattern <LevelManager>
         // Current is 1-based; every Levels lookup uses Current - 1.
         Current = GameManager.Instance.CurrentLevel;
         // Checked in order Vehicle1, Vehicle2, Vehicle3, and the first owned one picks the
-        // material.
+        // material. materials hands out a copy, so the copy is changed and set back.
+        Material[] mats = horseBody.GetComponent<SkinnedMeshRenderer>().materials;
         if(PlayerPrefs.GetInt("Vehicle1") == 1)
         {
-            horseBody.GetComponent<SkinnedMeshRenderer>().materials[0] = horseMaterials[0];
+            mats[0] = horseMaterials[0];
         }
         else if (PlayerPrefs.GetInt("Vehicle2") == 1)
         {
-            horseBody.GetComponent<SkinnedMeshRenderer>().materials[0] = horseMaterials[1];
+            mats[0] = horseMaterials[1];
         }
         else if (PlayerPrefs.GetInt("Vehicle3") == 1)
         {
-            horseBody.GetComponent<SkinnedMeshRenderer>().materials[0] = horseMaterials[2];
+            mats[0] = horseMaterials[2];
         }
+        horseBody.GetComponent<SkinnedMeshRenderer>().materials = mats;
 	}
     void Start()
     {

@@ -6,7 +6,7 @@ using UnityEngine;
 public class Turret : MonoBehaviour
 {
     private float smoothX, smoothY;
-    private float smoothVelocity;
+    private float smoothVelocityX, smoothVelocityY;
     private float lookAngle, tiltAngle;
 
     public Transform gun, gunBase, firePoint;
@@ -60,9 +60,9 @@ public class Turret : MonoBehaviour
 
     private void HandleSHooting()
     {
-        // With fireRate 0.1 this allows at most one shot per 0.1 s; the timer resets to zero, so
-        // leftover time is dropped.
-        if (tv.fireInput && shootTimer >= fireRate) 
+        // With fireRate 0.1 this allows at most one shot per 0.1 s, and none while overheated; the
+        // timer resets to zero, so leftover time is dropped.
+        if (tv.fireInput && shootTimer >= fireRate && !totaled)
         {
             
             Shoot();
@@ -140,8 +140,8 @@ public class Turret : MonoBehaviour
         // At 0.05 or below, raw input is used without smoothing.
         if (turnSmooth > 0.05f)
         {
-            smoothX = Mathf.SmoothDamp(smoothX, tv.x, ref smoothVelocity, delta);
-            smoothY = Mathf.SmoothDamp(smoothY, tv.y, ref smoothVelocity, delta);
+            smoothX = Mathf.SmoothDamp(smoothX, tv.x, ref smoothVelocityX, turnSmooth);
+            smoothY = Mathf.SmoothDamp(smoothY, tv.y, ref smoothVelocityY, turnSmooth);
         }
         else
         {

@@ -27,6 +27,9 @@ namespace Tests
             Assert.Equal(new[] { "a", "b", "c" }, a);
             Assert.True(ArrayExt.Contains(a, "b"));
             Assert.False(ArrayExt.Contains(a, "d"));
+            string[] holed = { null, "b" };
+            Assert.True(ArrayExt.Contains(holed, "b"));
+            Assert.True(ArrayExt.Contains(holed, null));
         }
     }
 }

@@ -59,6 +59,14 @@ namespace Tests
             Assert.True(patrol.deathEffectt.isPlaying);
             Assert.False(patrol.enabled);
             Assert.Null(patrol.transform.parent);
+
+            Play(1);
+            patrol = Find<Patrol>();
+            patrol.isObjective = false;
+            Deer.position = patrol.transform.position - new Vector3(0, 0, 1.5f);
+            Run("call HorseAttacks.FrontAttack", "wait 0.04");
+            Assert.Equal("Death", patrol.GetComponent<Animator>().state);
+            Assert.Equal(2, LevelManager.Instance.Objectives);
         }
 
         [Fact]
@@ -71,6 +79,20 @@ namespace Tests
             Assert.True(soldier.states.states.isShooting);
             Assert.True(DeerHealth.CurrentHealth < 100);
 
+            // Out of attack range the soldier stops shooting, and stops walking.
+            Deer.position = soldier.transform.position + new Vector3(0, 0, 40);
+            Run("wait 0.1");
+            Assert.False(soldier.states.states.isShooting || soldier.states.states.isAiming);
+            Deer.position = soldier.transform.position + new Vector3(0, 0, 15);
+            Run("wait 0.1");
+            Assert.Equal(1, soldier.states.inp.moveAmount, 3);
+            Deer.position = soldier.transform.position + new Vector3(0, 0, 40);
+            Run("wait 0.1");
+            Assert.Equal(0, soldier.states.inp.moveAmount);
+
+            // A flyer with no death particle still drops its weapon.
+            soldier.canFly = true;
+            soldier.deathEffectt = null;
             Transform gun = soldier.states.weaponManager.curWeapon.wHook.transform;
             soldier.GetComponent<Health>().TakeDamage(100);
             Assert.True(soldier.states.states.isDead);
@@ -91,7 +113,20 @@ namespace Tests
             Run("wait 1");
             Assert.True(handler.targetInsight);
             Assert.True(handler.turret.coolDown > 0);
-            Assert.True(Find<AutoAimTurret>().targetInsight);
+            AutoAimTurret auto = Find<AutoAimTurret>();
+            Assert.True(auto.targetInsight);
+            // An enemy leaving that is not the tracked one keeps the target.
+            object tracked = Show("AutoAimTurret.target");
+            Named(tracked == Named("MonsterTruck").transform ? "AISoldier" : "MonsterTruck").transform.position = new Vector3(0, 0, 500);
+            Run("wait 0.04");
+            Assert.True(auto.targetInsight);
+            Assert.Same(tracked, Show("AutoAimTurret.target"));
+            // So does the enemy turret's, when the creature leaves after the aircraft came in.
+            Named("AirCraft").transform.position = handler.transform.position + new Vector3(0, 5, 0);
+            Run("setactive AirCraft 1", "wait 0.04");
+            Deer.position = new Vector3(0, 0, -200);
+            Run("wait 0.04");
+            Assert.True(handler.targetInsight);
 
             Transform gun = handler.turret.gun;
             handler.GetComponent<Health>().TakeDamage(50);
@@ -99,6 +134,15 @@ namespace Tests
             Assert.NotNull(gun.GetComponent<Rigidbody>());
             Assert.True(EffectsManager.Instance.blastEffect.isPlaying);
             Assert.Equal("Blast", Named("SoundManager").GetComponent<AudioSource>().lastPlayed.name);
+            Run("wait 2.1");
+            Assert.DoesNotContain(Engine.objects, o => o.name == "EnemyTurret");
+
+            // Without a root object the turret itself is blown up and removed.
+            Play(2);
+            handler = Find<AITurretHandler>();
+            handler.rootObject = null;
+            handler.GetComponent<Health>().TakeDamage(50);
+            Assert.True(EffectsManager.Instance.blastEffect.isPlaying);
             Run("wait 2.1");
             Assert.DoesNotContain(Engine.objects, o => o.name == "EnemyTurret");
         }

@@ -154,6 +154,12 @@ namespace Tests
 
             Run("call LevelManager.level_Complete", "wait 2");
             Assert.True(Named("LevelComplete").activeSelf);
+
+            // Lost in robot form, with the creature's listener away, the level revives all the same.
+            Play(1);
+            Run("wait 3.1", "call Character.ChangeToCarTransfomer 1", "wait 1.1", "call LevelManager.level_Failed", "wait 2.1");
+            Run("call LevelManager.showRewardedVideo");
+            Assert.False(Named("LevelFailed").activeSelf);
         }
 
         [Fact]

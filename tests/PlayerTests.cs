@@ -36,6 +36,10 @@ namespace Tests
             Assert.All(turrets, t => Assert.InRange(t.coolDown, 0.3f, 0.6f));
             Run("call DeerControllers.Shoot false", "wait 3");
             Assert.All(turrets, t => Assert.True(t.coolDown < 0.01f));
+            // Overheated at 1, a turret holds fire until it has cooled down.
+            Play(1);
+            Run("call DeerControllers.Shoot true", "wait 4");
+            Assert.InRange(Named("TurretLeft").GetComponent<Turret>().coolDown, 0.3f, 1);
         }
 
         [Fact]

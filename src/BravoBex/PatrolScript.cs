@@ -216,9 +216,12 @@ public class Patrol : AIRobotCharacter, IKillable
             GameObject.Find("DeathSound").GetComponent<AudioSource>().Play();
 
             // Decrement before OnLevelCheck so the check sees the new count.
-            LevelManager.Instance.Objectives--;
+            if (isObjective)
+            {
+                LevelManager.Instance.Objectives--;
 
-            LevelManager.Instance.OnLevelCheck();
+                LevelManager.Instance.OnLevelCheck();
+            }
 
             Debug.LogError("hideeee");
 

@@ -77,8 +77,8 @@ namespace FENRARA
             distance = Vector3.Distance(target.position, transform.position);
             delta = Time.deltaTime;
             states.Tick(delta);
-            // Outside attackRange the enemy gets no new destination or input. states.Tick has
-            // still run above.
+            // Outside attackRange the enemy gets no new destination; its aim, shooting and move
+            // input are cleared. states.Tick has still run above.
             if (target && distance <= attackRange)
             {
                 Debug.Log("bjksxdigskxbjsa");
@@ -97,6 +97,12 @@ namespace FENRARA
                     // Aim point is lifted by value and shifted along world right by value1.
                     states.inp.aimPosition = target.position + Vector3.up * value + Vector3.right * value1;
                 }
+            }
+            else
+            {
+                states.states.isAiming = states.states.isShooting = false;
+                states.inp.moveDirection = Vector3.zero;
+                ConvertInput();
             }
         }
 		void ConvertInput ()
@@ -129,11 +135,14 @@ namespace FENRARA
             GetComponent<bl_MiniMapItem>().DestroyItem(false);
 			LevelManager.Instance.Objectives-=1;
 			LevelManager.Instance.OnLevelCheck();
-            if (!canFly && deathEffectt.isPlaying)
+            if (deathEffectt != null)
             {
-                deathEffectt.Stop();
+                if (!canFly && deathEffectt.isPlaying)
+                {
+                    deathEffectt.Stop();
+                }
+                deathEffectt.Play();
             }
-            deathEffectt.Play();
             // The held weapon is detached and given a Rigidbody and collider so it drops away from
             // the ragdoll.
             Transform go = states.weaponManager.curWeapon.wHook.transform;

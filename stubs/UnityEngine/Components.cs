@@ -33,8 +33,13 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        /// <summary>The renderer's own array, so an element set through it sticks.</summary>
-        public Material[] materials = new Material[1];
+        Material[] own = new Material[1];
+        /// <summary>Hands out a copy, as the engine does: change it, then set it back.</summary>
+        public Material[] materials
+        {
+            get => (Material[])own.Clone();
+            set => own = (Material[])value.Clone();
+        }
     }
     public class MeshRenderer : Renderer
     {

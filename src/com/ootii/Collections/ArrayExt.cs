@@ -61,7 +61,7 @@ namespace com.ootii.Collections
         public static bool Contains<T>(this T[] rArray, T rValue)
         {
             // Use Array.Exists to find the matching item
-            return Array.Exists<T>(rArray, delegate(T item) { return item.Equals(rValue); });
+            return Array.Exists<T>(rArray, delegate(T item) { return Equals(item, rValue); });
         }
     }
 }
