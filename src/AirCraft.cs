@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using UnityStandardAssets.CrossPlatformInput;
 
 public class AirCraft : MonoBehaviour, IKillable
 {
@@ -60,8 +61,8 @@ public class AirCraft : MonoBehaviour, IKillable
 
     void Update()
     {
-        vertical = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Vertical");
-        horizontal = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Horizontal");
+        vertical = CrossPlatformInputManager.GetAxis("Vertical");
+        horizontal = CrossPlatformInputManager.GetAxis("Horizontal");
 
         // Horizontal input turns the heading by roll and banks the z axis by yaw.
         Vector3 rot = new Vector3(0, transform.localEulerAngles.y + (roll * horizontal), -yaw * horizontal);

@@ -55,7 +55,7 @@ public class Character : MonoBehaviour
 
     bool canTransform;
 
-	public static event Character.Transformed OnTransformed;
+	public static event Transformed OnTransformed;
 
 	public static Character Instance{
 		get{ return _instance;}

@@ -322,7 +322,7 @@ public class DeerControllers : MonoBehaviour, IKillable
         isDead = true;
         moveSpeed = 0;
         GameManager.Instance.GameStatus = "Loose";
-        BravoBex.SingletonPattern<LevelManager>.Instance.OnLevelCheck();
+        LevelManager.Instance.OnLevelCheck();
     }
 
     public void Revive()
