@@ -74,9 +74,8 @@ public class AITurretHandler : MonoBehaviour, IKillable
             return;
         }
         Vector3 dir = target.position - transform.position;
-        Vector3 rDir = dir;
         
-        turret.tv.lookRoation = rDir.normalized;
+        turret.tv.lookRoation = dir.normalized;
         turret.tv.tiltRotation = turret.gunBase.transform.forward;
         // Fires whenever the target is in sight, with no check on whether the gun is lined up.
         turret.tv.fireInput = targetInsight;

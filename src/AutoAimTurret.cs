@@ -55,8 +55,7 @@ public class AutoAimTurret : MonoBehaviour
             return;
         }
         Vector3 dir = target.position - transform.position;
-        Vector3 rDir = dir;
-        turret.tv.lookRoation = rDir.normalized;
+        turret.tv.lookRoation = dir.normalized;
         turret.tv.tiltRotation = turret.gunBase.transform.forward;
     }
     public void Revive()

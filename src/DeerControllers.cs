@@ -157,8 +157,7 @@ public class DeerControllers : MonoBehaviour, IKillable
         RaycastHit hit;
         if (Physics.Raycast(ray, out hit, dist))
         {
-            var pos = hit.point;
-            transform.position = pos;
+            transform.position = hit.point;
             
             return true;
         }
@@ -166,11 +165,9 @@ public class DeerControllers : MonoBehaviour, IKillable
     }
     void InputHandle()
     {
-        float v = CrossPlatformInputManager.GetAxis("Vertical");
-        float h = CrossPlatformInputManager.GetAxis("Horizontal");
+        vertical = CrossPlatformInputManager.GetAxis("Vertical");
+        horizontal = CrossPlatformInputManager.GetAxis("Horizontal");
         Debug.Log(fireInput);
-        vertical = v;
-        horizontal = h;
     }
     /// <summary>
     /// Flight can only be switched on from the ground. Switching it off is allowed anywhere and
@@ -305,8 +302,7 @@ public class DeerControllers : MonoBehaviour, IKillable
             v = transform.forward;
         }
         Quaternion targetRotation = Quaternion.LookRotation(v);
-        Quaternion r = Quaternion.Slerp(transform.rotation, targetRotation, rotateSpeed * delta);
-        transform.rotation = r;
+        transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, rotateSpeed * delta);
     }
 
     void HandleAnimationNormal()

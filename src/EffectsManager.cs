@@ -54,7 +54,6 @@ public class EffectsManager : MonoBehaviour
 
     private ParticleSystem CreateEffect(ParticleSystem effect)
     {
-        var tmp = Instantiate(effect);
-        return tmp;
+        return Instantiate(effect);
     }
 }

@@ -27,7 +27,6 @@ public class ExitDialog : MonoBehaviour
     public void OnAdsButtonClick()
     {
         // Uses the same random pick as the displayed image.
-        string _url = adsArray[random]._url;
-        Application.OpenURL(_url);
+        Application.OpenURL(adsArray[random]._url);
     }
 }

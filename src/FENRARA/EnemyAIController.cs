@@ -63,7 +63,7 @@ namespace FENRARA
         IEnumerator GetParticle()
         {
             yield return new WaitForSeconds(.5f);
-            effect = transform.GetChild(0).gameObject.transform.GetChild(0).gameObject;
+            effect = transform.GetChild(0).GetChild(0).gameObject;
             deathEffectt =effect.GetComponent<ParticleSystem>();
         }
         public void Tick()
@@ -83,8 +83,7 @@ namespace FENRARA
             {
                 Debug.Log("bjksxdigskxbjsa");
                 nav.SetDestination(target.position);
-                Vector3 v = nav.desiredVelocity.normalized;
-                states.inp.moveDirection = v;
+                states.inp.moveDirection = nav.desiredVelocity.normalized;
                 ConvertInput();
                 Vector3 relative = target.position- transform.position;
                 // Aims and shoots only within stoppingDistance + 1. For example, a stopping

@@ -150,7 +150,7 @@ namespace SimpleJSON
             aWriter.Write((byte)JSONBinaryTag.Class);
             // Writes a type tag, then the count, then each key followed by its value, in
             // dictionary order.
-            aWriter.Write((int)m_Dict.Count);
+            aWriter.Write(m_Dict.Count);
             foreach (string K in m_Dict.Keys)
             {
                 aWriter.Write(K);
