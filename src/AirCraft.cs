@@ -15,13 +15,13 @@ public class AirCraft : MonoBehaviour, IKillable
     float horizontal;
     float vertical;
 
-    Rigidbody m_Rigibody;
+    Rigidbody m_Rigidbody;
 
     Coroutine restoreRoutine;
 
     private void Start()
     {
-        m_Rigibody = GetComponent<Rigidbody>();
+        m_Rigidbody = GetComponent<Rigidbody>();
     }
     
 
@@ -83,7 +83,7 @@ public class AirCraft : MonoBehaviour, IKillable
     void FixedUpdate()
     {
         // VelocityChange ignores mass, so speed is added to velocity every physics step.
-        m_Rigibody.AddForce(transform.forward * speed, ForceMode.VelocityChange);
+        m_Rigidbody.AddForce(transform.forward * speed, ForceMode.VelocityChange);
     }
 
     public void Die()

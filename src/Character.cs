@@ -295,7 +295,7 @@ public class Character : MonoBehaviour
 	/// Waits for layer 0 to reach normalizedTime 1, meaning one play-through, before showing the
 	/// new form.
 	/// </summary>
-	IEnumerator WaitToFinishAnimation(Animator animator, GameObject transfromation, int index){
+	IEnumerator WaitToFinishAnimation(Animator animator, GameObject transformation, int index){
 		
 		while (animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1f)
 			yield return null;
@@ -304,7 +304,7 @@ public class Character : MonoBehaviour
         {
             OnTransformed("T");
         }
-		transfromation.SetActive(false);
+		transformation.SetActive(false);
 		currentController.SetActive(true);
 
         UITypes[index].SetActive(true);
@@ -323,7 +323,7 @@ public class Character : MonoBehaviour
 
         map.m_Target = currentController;
 
-		StopCoroutine(WaitToFinishAnimation(animator, transfromation, index));
+		StopCoroutine(WaitToFinishAnimation(animator, transformation, index));
 	}
 
 	const float AIMING_VALUE = 50;

@@ -44,11 +44,11 @@ public class EffectsManager : MonoBehaviour
         effect.Play();
     }
 
-    public void StopEffect(ref ParticleSystem effec)
+    public void StopEffect(ref ParticleSystem effect)
     {
-        if (effec.isPlaying)
+        if (effect.isPlaying)
         {
-            effec.Stop();
+            effect.Stop();
         }
     }
 

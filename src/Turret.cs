@@ -79,21 +79,21 @@ public class Turret : MonoBehaviour
         HandleMuzzleEffect();
         // The ray origin jitters within 0.1 units for spread; damage comes from this ray, not from
         // the spawned bullet.
-        Vector3 ranMax = firePoint.position + (Random.insideUnitSphere * 0.1f);
-        Ray r = new Ray(ranMax, firePoint.forward);
+        Vector3 origin = firePoint.position + (Random.insideUnitSphere * 0.1f);
+        Ray r = new Ray(origin, firePoint.forward);
         RaycastHit hit;
         
-        var results = Physics.Raycast(r, out hit, 10000, Statics.Enemy);
-        Debug.DrawRay(ranMax, firePoint.forward * 10000);
+        var hitEnemy = Physics.Raycast(r, out hit, 10000, Statics.Enemy);
+        Debug.DrawRay(origin, firePoint.forward * 10000);
         GameObject obj = Instantiate(bullet, spawnPoints.position, spawnPoints.rotation);
         obj.transform.parent = spawnPoints;
         Destroy(obj, 3);
-        if (results)
+        if (hitEnemy)
         {
-                IDamageable temp = hit.collider.GetComponentInParent<IDamageable>();
-                if (temp != null)
+                IDamageable damageable = hit.collider.GetComponentInParent<IDamageable>();
+                if (damageable != null)
                 {
-                    temp.TakeDamage(gunPower);
+                    damageable.TakeDamage(gunPower);
                     enemyHealthTimer = 0;
                 }
         }

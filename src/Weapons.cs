@@ -41,17 +41,17 @@ public class Weapons : MonoBehaviour
         RaycastHit hit;
 	    if (Physics.Raycast(ray, out hit, 100)) {
 			float lifeTime = bulletLife;
-            IDamageable idle = hit.collider.GetComponentInParent<IDamageable>();
-            float shootEffecSpeed = shootEffect.main.startSpeed.constant;
+            IDamageable damageable = hit.collider.GetComponentInParent<IDamageable>();
+            float shootEffectSpeed = shootEffect.main.startSpeed.constant;
 
 		    float hitDistance = (hit.point - transform.position).magnitude;
 
             // Particle lifetime is set so the effect travels just to the hit point; at 20 m and
             // speed 100 it lives 0.2 s.
-            lifeTime = hitDistance / shootEffecSpeed;
+            lifeTime = hitDistance / shootEffectSpeed;
 
-		    if(idle != null){
-                idle.TakeDamage(power);
+		    if(damageable != null){
+                damageable.TakeDamage(power);
                 
             }
 

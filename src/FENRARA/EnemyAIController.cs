@@ -144,14 +144,14 @@ namespace FENRARA
             }
             // The held weapon is detached and given a Rigidbody and collider so it drops away from
             // the ragdoll.
-            Transform go = states.weaponManager.curWeapon.wHook.transform;
-			if (go != null) {
-				go.parent=null;
-				Rigidbody ri=go.gameObject.AddComponent<Rigidbody>();
-				ri.angularVelocity=go.transform.right*20;
-				ri.velocity=Vector3.up;
-				go.gameObject.GetComponent<WeaponHook>().laserPoint.gameObject.SetActive(false);
-				go.GetComponentInChildren<MeshRenderer>().gameObject.AddComponent<BoxCollider>();
+            Transform weapon = states.weaponManager.curWeapon.wHook.transform;
+			if (weapon != null) {
+				weapon.parent=null;
+				Rigidbody body=weapon.gameObject.AddComponent<Rigidbody>();
+				body.angularVelocity=weapon.transform.right*20;
+				body.velocity=Vector3.up;
+				weapon.gameObject.GetComponent<WeaponHook>().laserPoint.gameObject.SetActive(false);
+				weapon.GetComponentInChildren<MeshRenderer>().gameObject.AddComponent<BoxCollider>();
 			}
 		}
 	}
