@@ -83,7 +83,7 @@ public class BusSelection : MonoBehaviour
         totalEarning.text = "" + Preferences.Instance.Coins;
     }
     
-    void SetSpecsAndGUn()
+    void SetSpecsAndGun()
     {
        for(int i=0;i<buses.Length;i++)
         {
@@ -147,7 +147,7 @@ public class BusSelection : MonoBehaviour
 
         vehcileNumber = activeObjectIdx+1;
         SetLock();
-        SetSpecsAndGUn();
+        SetSpecsAndGun();
     }
 
     public void InApp(int id)
@@ -164,7 +164,7 @@ public class BusSelection : MonoBehaviour
         }
         vehcileNumber = activeObjectIdx+1;
         SetLock();
-        SetSpecsAndGUn();
+        SetSpecsAndGun();
 
     }
 

@@ -167,10 +167,10 @@ public class LevelManager :SingletonPattern <LevelManager>
 
         Time.timeScale = 0;
     }
-    public void ShowInstruction(string discription)
+    public void ShowInstruction(string description)
     {
         AudioListener.pause = true;
-        Game_Elements.InstructionText.text = discription;
+        Game_Elements.InstructionText.text = description;
         Game_Elements.Instruction_Panel.SetActive(true);
         Time.timeScale = 0;
     }

@@ -55,10 +55,10 @@ public class Turret : MonoBehaviour
         enemyHealthTimer += delta;
         HandleRotation();
         HandleLaserAim();
-        HandleSHooting();
+        HandleShooting();
     }
 
-    private void HandleSHooting()
+    private void HandleShooting()
     {
         // With fireRate 0.1 this allows at most one shot per 0.1 s, and none while overheated; the
         // timer resets to zero, so leftover time is dropped.
